@@ -1,11 +1,13 @@
 // A stand-in for the host program's SDK (NovelGeneralFactoryNS): the object factory. On first use
 // it takes a creator from every DLL in the program's folder that has a public class
-// NovelGeneralFactoryNS.DllMain, and builds objects by class name through them.
+// NovelGeneralFactoryNS.DllMain, and the stubs' own creator of the image window and controller,
+// and builds objects by class name through them.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using NovelGeneralCreatorNS;
+using NovelImageInterface;
 
 namespace NovelGeneralFactoryNS
 {
@@ -27,6 +29,7 @@ namespace NovelGeneralFactoryNS
 
         private NovelGeneralFactory()
         {
+            m_listCreator.Add(new NovelImageCreator());
             foreach (string strFile in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
             {
                 try
