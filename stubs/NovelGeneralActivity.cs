@@ -11,10 +11,7 @@ namespace NovelGeneralActivity
     {
         public ActivityProcessingStep(string strStepName)
         {
-            StepName = strStepName;
         }
-
-        public string StepName { get; private set; }
     }
 
     public abstract class NovelGeneralActivity : INovelActivity
