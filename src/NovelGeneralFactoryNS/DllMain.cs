@@ -10,8 +10,7 @@ namespace NovelGeneralFactoryNS
         /// </summary>
         public INovelGeneralCreator CreateGFCreator()
         {
-            TomoReconDataSelector.NovelGFCreator creator = new TomoReconDataSelector.NovelGFCreator();
-            return creator;
+            return new TomoReconDataSelector.NovelGFCreator();
         }
     }
 }

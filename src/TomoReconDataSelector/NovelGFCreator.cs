@@ -38,8 +38,7 @@ namespace TomoReconDataSelector
             switch (strClassName)
             {
                 case "TomoReconDataSelectorActivity":
-                    TomoReconDataSelectorActivity tomoOrdinaryActivity = new TomoReconDataSelectorActivity();
-                    gfObject = tomoOrdinaryActivity;
+                    gfObject = new TomoReconDataSelectorActivity();
                     break;
                 default:
                     break;
