@@ -86,25 +86,22 @@ namespace TomoReconDataSelector
         /// </summary>
         protected override int DataProcessingStep()
         {
-            int status = _currentProcessingStepIndex;
-            switch (status)
+            switch (_currentProcessingStepIndex)
             {
                 case 0:
                     while (true)
                     {
-                        DataSelector _motionViewWidget = _ActivityDisplayWidget as DataSelector;
-
                         // Only the NM image is required. The CT study may still be null and is
                         // sent on as a null DataBody.
                         if (m_instSpect != null)
                         {
-                            NovelActivityDataSource dataSource = new NovelActivityDataSource("SpectImage", new NovelDataSourceType());
-                            dataSource.DataBody = m_instSpect;
-                            NovelActivityDataSource dataSource2 = new NovelActivityDataSource("CTImages", new NovelDataSourceType());
-                            dataSource2.DataBody = m_studyCT;
+                            NovelActivityDataSource spectDataSource = new NovelActivityDataSource("SpectImage", new NovelDataSourceType());
+                            spectDataSource.DataBody = m_instSpect;
+                            NovelActivityDataSource ctDataSource = new NovelActivityDataSource("CTImages", new NovelDataSourceType());
+                            ctDataSource.DataBody = m_studyCT;
 
-                            ((INovelActivityDataPipesInterface)Outputers[0]).DataFlow(dataSource);
-                            ((INovelActivityDataPipesInterface)Outputers[1]).DataFlow(dataSource2);
+                            ((INovelActivityDataPipesInterface)Outputers[0]).DataFlow(spectDataSource);
+                            ((INovelActivityDataPipesInterface)Outputers[1]).DataFlow(ctDataSource);
                             break;
                         }
                         // Blocks here until resumed, likely after a file is opened; a null
@@ -188,7 +185,7 @@ namespace TomoReconDataSelector
                 if (study != null && study.GetSeriesCount() > 0)
                 {
                     string strModality = study.GetSeriesAt(0).generalSeriesModule.Modality;
-                    if ("CT" == study.GetSeriesAt(0).generalSeriesModule.Modality)
+                    if ("CT" == strModality)
                     {
                         this.m_studyCT = study;
                         break;
@@ -237,7 +234,7 @@ namespace TomoReconDataSelector
                 if (study != null && study.GetSeriesCount() > 0)
                 {
                     string strModality = study.GetSeriesAt(0).generalSeriesModule.Modality;
-                    if ("NM" == study.GetSeriesAt(0).generalSeriesModule.Modality)
+                    if ("NM" == strModality)
                     {
                         bNMImage = true;
                     }
