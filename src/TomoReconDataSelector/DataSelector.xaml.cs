@@ -38,7 +38,7 @@ namespace TomoReconDataSelector
             InitializeComponent();
 
             m_panels = new Panel[] { ImagePanelSpect, ImagePanelCT };
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < m_panels.Length; i++)
             {
 
                 // If either factory object is missing, that panel is skipped and the lists get
